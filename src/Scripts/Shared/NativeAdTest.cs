@@ -134,11 +134,11 @@ public class NativeAdTest : MonoBehaviour
                 Debug.Log("Loading images...");
                 if (cover_or_icon)
                 {
-                    StartCoroutine(nativeAd.LoadIconImage(nativeAd.CoverImageURL));
+                    StartCoroutine(nativeAd.LoadCoverImage(nativeAd.CoverImageURL));
                 }
                 else
                 {
-                    StartCoroutine(nativeAd.LoadCoverImage(nativeAd.IconImageURL));
+                    StartCoroutine(nativeAd.LoadIconImage(nativeAd.IconImageURL));
                 }
                 Debug.Log("Images loaded.");
             

@@ -454,6 +454,7 @@ public class Interfejs : MonoBehaviour
 	public void Captured(int tw, int th, Texture2D texture)
 	{
 		MenuShare.anchoredPosition = Vector2.zero;
+		bMenuShare = true;
 
 		string capturedPath = Application.persistentDataPath + "/CAPTURE/room.png";
 

@@ -1,0 +1,10 @@
+public enum RoomPosition
+{
+	Wall,
+	WallNoMid,
+	Floor,
+	WallAndFloor,
+	Ceiling,
+	WallTile,
+	FloorCarpet
+}
