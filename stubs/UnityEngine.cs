@@ -113,11 +113,6 @@ namespace UnityEngine
 			return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
 		}
 
-		public T AddComponent<T>() where T : Component
-		{
-			return (T)AddComponent(typeof(T));
-		}
-
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type);
@@ -144,7 +139,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 
 		public T GetComponent<T>()
@@ -235,7 +229,7 @@ namespace UnityEngine
 			set { localPosition = (object)parentT == null ? value : value - parentT.position; }
 		}
 
-		public Transform parent { get { return parentT; } set { SetParent(value); } }
+		public Transform parent { get { return parentT; } }
 		public int childCount { get { return children.Count; } }
 
 		public void SetParent(Transform p)
