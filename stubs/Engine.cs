@@ -80,15 +80,16 @@ namespace UnityEngine
 				SwitchScene();
 			frameCount++;
 			time += Time.deltaTime;
+			// Nothing is destroyed before the frame's end, so these behaviours stay alive until then.
 			List<MonoBehaviour> live = Behaviours();
 			foreach (MonoBehaviour b in live)
 			{
-				if (!b.awoken && b)
+				if (!b.awoken)
 					Awake(b);
 			}
 			foreach (MonoBehaviour b in live)
 			{
-				if (!b.started && b)
+				if (!b.started)
 				{
 					b.started = true;
 					b.Send("Start");
@@ -98,7 +99,7 @@ namespace UnityEngine
 			routines.RemoveAll(r => !r.owner);
 			foreach (Routine r in routines.ToArray())
 			{
-				if (routines.Contains(r) && r.owner && r.frame < frameCount && time >= r.wake - 1e-6)
+				if (routines.Contains(r) && r.frame < frameCount && time >= r.wake - 1e-6)
 					Step(r);
 			}
 			Send(live, "LateUpdate");
@@ -112,10 +113,7 @@ namespace UnityEngine
 		static void Send(List<MonoBehaviour> live, string message)
 		{
 			foreach (MonoBehaviour b in live)
-			{
-				if (b)
-					b.Send(message);
-			}
+				b.Send(message);
 		}
 
 		static List<MonoBehaviour> Behaviours()

@@ -22,9 +22,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (loadedFrom != FilePath)
+				string path = FilePath;
+				if (loadedFrom != path)
 				{
-					loadedFrom = FilePath;
+					loadedFrom = path;
 					prefs = File.Exists(loadedFrom) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(loadedFrom)) : new Dictionary<string, string>();
 				}
 				return prefs;
