@@ -245,7 +245,7 @@ public static class Host
 		room.GetComponent<Interfejs>().btnPref = btnPref;
 		room.GetComponent<Interfejs>().nativePref = nativePref;
 		Common();
-		new GameObject("ScreenCaptureCam", typeof(CaptureCam));
+		new GameObject("ScreenCaptureCam", typeof(Camera), typeof(CaptureCam)).transform.position = new Vector3(0f, 0f, -10f);
 		new GameObject("collDELETE", typeof(CircleCollider2D), typeof(Animator));
 		new GameObject("wallEdit", typeof(SpriteRenderer));
 		new GameObject("floorEdit", typeof(SpriteRenderer));

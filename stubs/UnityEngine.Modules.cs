@@ -119,10 +119,26 @@ namespace UnityEngine
 		}
 	}
 
+	public class RenderTexture : Object
+	{
+		public static RenderTexture active;
+
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
+		{
+			return new RenderTexture();
+		}
+
+		public static void ReleaseTemporary(RenderTexture texture) { }
+	}
+
 	// Orthographic, from its position, orthographicSize and the screen's aspect.
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
+		public RenderTexture targetTexture;
+
+		// The renderer's stand-in: nothing is drawn.
+		public void Render() { }
 
 		public static Camera main
 		{

@@ -100,6 +100,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
+			if (destroyed)
+				throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			foreach (Component c in components)
 			{
 				if (c is T found)
@@ -200,6 +202,11 @@ namespace UnityEngine
 			copy.awoken = copy.started = false;
 			return copy;
 		}
+	}
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class Coroutine

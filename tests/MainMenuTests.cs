@@ -66,6 +66,10 @@ public class MainMenuTests : HostTest
 		Run("call btnSettingsCloseClick", "wait 0.5");
 		Assert.False(Shown("MenuSettings"));
 		Assert.Contains("Ad: Back", Output);
+
+		// The menu that went answers no more clicks.
+		Run("scene MainMenu", "wait 0.1", "click btnSettings");
+		Assert.True(Shown("MenuSettings"));
 	}
 
 	[Fact]

@@ -46,6 +46,12 @@ public class RoomTests : HostTest
 		Assert.Equal(9, list.childCount);
 		Assert.Equal(22, Find("HiddenBtns").childCount);
 		Assert.Equal("btnM01_01", Get<Image>("M01_01").sprite.name);
+		Assert.True(Get<Image>("M01_06").color.a < 1f);
+
+		MenuItems.bAllItemsUnlocked = true;
+		MenuItems.RefreshLocked();
+		Run("call btnMainMenu", "call btnGroupSelected M01");
+		Assert.Equal(1f, Get<Image>("M01_06").color.a);
 	}
 
 	[Fact]
@@ -140,6 +146,11 @@ public class RoomTests : HostTest
 		Assert.True(second == null);
 		Assert.True(Get<Animator>("collDELETE").GetBool("tDelete"));
 		Assert.True(Get<AudioSource>("delete").isPlaying);
+
+		// An item grabbed while it still settles goes, and the others settle.
+		Run("click M03_03", "click M03_04", "drag 3*M03_04 65 360", "wait 1");
+		Assert.True(Touches("2*M03_03", "floorCollider"));
+		Assert.DoesNotContain("MissingReferenceException", Output);
 	}
 
 	[Fact]
@@ -268,6 +279,10 @@ public class RoomTests : HostTest
 		Assert.Equal(0f, Get<LayoutElement>("nativePref(Clone)").preferredWidth);
 		Run("wait 0.3");
 		Assert.NotNull(GameObject.Find("coverImage"));
+
+		// Each impression reloads the ad a minute later.
+		Run("wait 125");
+		Assert.Equal(4, Regex.Matches(Output, "logged impression").Count);
 	}
 
 	[Fact]

@@ -336,6 +336,7 @@ public class Furniture : MonoBehaviour {
 			{
 				if(furnitureList[i].ID == item.name)
 				{
+					droppedItemsList.Remove(furnitureList[i]);
 					furnitureList.RemoveAt(i);
 					Destroy(item.gameObject);
 					animDel.SetTrigger("tDelete");

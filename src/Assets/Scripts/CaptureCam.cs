@@ -24,9 +24,16 @@ public class CaptureCam : MonoBehaviour {
 	Texture2D Capture(string fileName)
 	{
 		int height = Mathf.FloorToInt(1024 * Screen.height / (float)Screen.width);
+		Camera cam = GetComponent<Camera>();
+		cam.targetTexture = RenderTexture.GetTemporary(1024, height, 24);
+		cam.Render();
+		RenderTexture.active = cam.targetTexture;
 		Texture2D texture = new Texture2D(1024, height);
 		texture.ReadPixels(new Rect(0, 0, 1024, height), 0, 0);
 		texture.Apply();
+		RenderTexture.active = null;
+		RenderTexture.ReleaseTemporary(cam.targetTexture);
+		cam.targetTexture = null;
 
 		string folder = Application.persistentDataPath + "/CAPTURE";
 		Directory.CreateDirectory(folder);

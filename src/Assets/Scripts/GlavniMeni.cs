@@ -115,6 +115,11 @@ public class GlavniMeni : MonoBehaviour {
         PodesiDugmice();
     }
 
+    void OnDestroy()
+    {
+        BtnClick.OnBtnClick -= EvtOnBtnClick;
+    }
+
     void PodesiDugmice()
     {
         if (audioSystem.MusicEnabled)

@@ -176,7 +176,7 @@ public class MenuItems
 			break;
 		}
         
-		if (MenuItems.mitd.Count > 0)
+		if (MenuItems.mitd.Count > 0 && !bAllItemsUnlocked)
 		{
 			mitd["M01_02"].Locked = DailyRewards.nagrada < 2;
 			mitd["M01_03"].Locked = DailyRewards.nagrada < 3;

@@ -179,7 +179,7 @@ public class NativeAdTest : MonoBehaviour
             nativeAd.NativeAdWillLogImpression = () =>
             {
                 Log("NativeAd logged impression dollhouse.");
-                StartCoroutine(reloadTime);
+                StartCoroutine(reloadTime = ReloadTime());
                 logImpression = true;
             };
 
