@@ -100,7 +100,7 @@ public class GlavniMeni : MonoBehaviour {
         fbUtils = GameObject.Find("FB").GetComponent<FB_Utils>();
         lblFB = GameObject.Find("Canvas").transform.Find("MenuSettings").Find("lblFB").GetComponent<Text>();
         btnFBImage = GameObject.Find("Canvas").transform.Find("MenuSettings").Find("btnFB").GetComponent<Image>();
-        PodesiFBDumice();
+        PodesiFBDugmice();
 
         imgSFX = GameObject.Find("imgSFX").GetComponent<Image>();
         imgMusic = GameObject.Find("imgMusic").GetComponent<Image>();
@@ -416,7 +416,7 @@ public class GlavniMeni : MonoBehaviour {
         BtnClick.bEnabled = true;
     }
 
-    void PodesiFBDumice()
+    void PodesiFBDugmice()
     {
         if (FB.IsLoggedIn)
         {

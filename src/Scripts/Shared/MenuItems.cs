@@ -137,46 +137,46 @@ public class MenuItems
 
 
 
-	public Dictionary<string, MenuItemData> ReturmMenu(int menu)
+	public Dictionary<string, MenuItemData> ReturnMenu(int menu)
 	{
-		Dictionary<string, MenuItemData> dictionary = new Dictionary<string, MenuItemData>();
-		string text = "M" + menu.ToString().PadLeft(2, '0') + "_";
-		foreach (KeyValuePair<string, MenuItemData> keyValuePair in MenuItems.mitd)
+		Dictionary<string, MenuItemData> items = new Dictionary<string, MenuItemData>();
+		string prefix = "M" + menu.ToString().PadLeft(2, '0') + "_";
+		foreach (KeyValuePair<string, MenuItemData> item in mitd)
 		{
-			if (keyValuePair.Key.StartsWith(text))
+			if (item.Key.StartsWith(prefix))
 			{
-				dictionary.Add(keyValuePair.Key, keyValuePair.Value);
+				items.Add(item.Key, item.Value);
 			}
 		}
-		return dictionary;
+		return items;
 	}
 
 	public static string ReturnDollImage()
 	{
-		string text = string.Empty;
+		string dollImage = string.Empty;
 		switch (DailyRewards.nagrada)
 		{
 		case 1:
-			text = "M01_01";
+			dollImage = "M01_01";
 			break;
 		case 2:
-			text = "M01_02";
+			dollImage = "M01_02";
 			break;
 		case 3:
-			text = "M01_03";
+			dollImage = "M01_03";
 			break;
 		case 4:
-			text = "M01_04";
+			dollImage = "M01_04";
 			break;
 		case 5:
-			text = "M01_05";
+			dollImage = "M01_05";
 			break;
 		case 6:
-			text = "M01_06";
+			dollImage = "M01_06";
 			break;
 		}
         
-		if (MenuItems.mitd.Count > 0 && !bAllItemsUnlocked)
+		if (mitd.Count > 0 && !bAllItemsUnlocked)
 		{
 			mitd["M01_02"].Locked = DailyRewards.nagrada < 2;
 			mitd["M01_03"].Locked = DailyRewards.nagrada < 3;
@@ -184,7 +184,7 @@ public class MenuItems
 			mitd["M01_05"].Locked = DailyRewards.nagrada < 5;
 			mitd["M01_06"].Locked = DailyRewards.nagrada < 6;
 		}
-		return text;
+		return dollImage;
 	}
 }
 

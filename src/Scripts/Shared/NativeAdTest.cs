@@ -37,7 +37,7 @@ public class NativeAdTest : MonoBehaviour
     bool loaded;
 
     IEnumerator reloadTime;
-    Button image;
+    Button imageButton;
 
     // Use this for initialization
     void Awake()
@@ -46,11 +46,11 @@ public class NativeAdTest : MonoBehaviour
 
         if (cover_or_icon)
         {
-            image = coverImage.gameObject.GetComponent<Button>();
+            imageButton = coverImage.gameObject.GetComponent<Button>();
         }
         else
         {
-            image = iconImage.gameObject.GetComponent<Button>();
+            imageButton = iconImage.gameObject.GetComponent<Button>();
         }
         
         string p_data = PlayerPrefs.GetString("data", string.Empty);
@@ -126,7 +126,7 @@ public class NativeAdTest : MonoBehaviour
         {
             nativeAd = new NativeAd(ZenvirixCMS.Instance.placementId);
 
-            nativeAd.RegisterGameObjectForImpression(gameObject, new[] { callToActionButton, image }, Camera.main);
+            nativeAd.RegisterGameObjectForImpression(gameObject, new[] { callToActionButton, imageButton }, Camera.main);
 
             nativeAd.NativeAdDidLoad = () =>
             {

@@ -42,7 +42,7 @@ public class Interfejs : MonoBehaviour
 	private float btnWidth = 80;
 	private int SelectedMenu = 3;
 	private float btnMenuCount = 16;
-	private float btnScroleWidth = 100;
+	private float btnScrollWidth = 100;
 
 	private Vector2 hidePos = new Vector2(10000, 10000);
 
@@ -121,7 +121,7 @@ public class Interfejs : MonoBehaviour
 
 
 
-		Dictionary<string, MenuItemData> items = mi.ReturmMenu(SelectedMenu);
+		Dictionary<string, MenuItemData> items = mi.ReturnMenu(SelectedMenu);
 
 		string menuBtnName = "M" + SelectedMenu.ToString().PadLeft(2, '0') + "_";
 
@@ -290,7 +290,7 @@ public class Interfejs : MonoBehaviour
 
 		horPosStartVal = scrollMeni.horizontalNormalizedPosition;
 
-		horPosSetVal = -((Screen.width - (2 * btnScroleWidth + 100) * scaleFactor) / (scrollContentSize * scaleFactor - (Screen.width - (2 * btnScroleWidth + 100) * scaleFactor)));
+		horPosSetVal = -((Screen.width - (2 * btnScrollWidth + 100) * scaleFactor) / (scrollContentSize * scaleFactor - (Screen.width - (2 * btnScrollWidth + 100) * scaleFactor)));
 	}
 
 
@@ -303,7 +303,7 @@ public class Interfejs : MonoBehaviour
 
 		horPosStartVal = scrollMeni.horizontalNormalizedPosition;
 
-		horPosSetVal = ((Screen.width - (2 * btnScroleWidth + 100) * scaleFactor) / (scrollContentSize * scaleFactor - (Screen.width - (2 * btnScroleWidth + 100) * scaleFactor)));
+		horPosSetVal = ((Screen.width - (2 * btnScrollWidth + 100) * scaleFactor) / (scrollContentSize * scaleFactor - (Screen.width - (2 * btnScrollWidth + 100) * scaleFactor)));
 	}
 
 	public void btnMainMenu()
@@ -421,9 +421,9 @@ public class Interfejs : MonoBehaviour
 		}
 	}
 
-	void OnApplicationFocus(bool pauseStatus)
+	void OnApplicationFocus(bool hasFocus)
 	{
-		if(pauseStatus)
+		if(hasFocus)
 		{
 		}
 	}
