@@ -39,6 +39,7 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 		public override string ToString() { return "RGBA(" + Debug.Format(r) + ", " + Debug.Format(g) + ", " + Debug.Format(b) + ", " + Debug.Format(a) + ")"; }
 	}
 

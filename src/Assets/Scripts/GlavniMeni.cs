@@ -94,8 +94,8 @@ public class GlavniMeni : MonoBehaviour {
         imgTut3 = GameObject.Find("Canvas").transform.Find("MenuTutorial").Find("imgTut3").GetComponent<Image>();
 
         imgTut1.color = Color.white;
-        imgTut2.color = new Color(0f, 0f, 0f, 0f);
-        imgTut3.color = new Color(0f, 0f, 0f, 0f);
+        imgTut2.color = Color.clear;
+        imgTut3.color = Color.clear;
 
         fbUtils = GameObject.Find("FB").GetComponent<FB_Utils>();
         lblFB = GameObject.Find("Canvas").transform.Find("MenuSettings").Find("lblFB").GetComponent<Text>();
@@ -222,8 +222,8 @@ public class GlavniMeni : MonoBehaviour {
     public void btnTutorialClick()
     {
         imgTut1.color = Color.white;
-        imgTut2.color = new Color(0f, 0f, 0f, 0f);
-        imgTut3.color = new Color(0f, 0f, 0f, 0f);
+        imgTut2.color = Color.clear;
+        imgTut3.color = Color.clear;
         tutNo = 0;
         bMenuTutorial = true;
         MenuTutorial.anchoredPosition = Vector2.zero;
@@ -249,14 +249,14 @@ public class GlavniMeni : MonoBehaviour {
 
         if (tutNo == 1)
         {
-            imgTut1.color = new Color(0f, 0f, 0f, 0f);
+            imgTut1.color = Color.clear;
             imgTut2.color = Color.white;
-            imgTut3.color = new Color(0f, 0f, 0f, 0f);
+            imgTut3.color = Color.clear;
         }
         if (tutNo == 2)
         {
-            imgTut1.color = new Color(0f, 0f, 0f, 0f);
-            imgTut2.color = new Color(0f, 0f, 0f, 0f);
+            imgTut1.color = Color.clear;
+            imgTut2.color = Color.clear;
             imgTut3.color = Color.white;
         }
         if (tutNo == 3)

@@ -183,7 +183,7 @@ public class Interfejs : MonoBehaviour
 						}
 						else
 						{
-							btnF.GetComponent<Image>().color = new Color(255f/255f, 255f/255f, 255f/255f, 255f/255f);
+							btnF.GetComponent<Image>().color = Color.white;
 							btnF.GetComponent<Button>().onClick.AddListener(() => btnItemClicked(btnF));
 						}
 					}
@@ -221,7 +221,7 @@ public class Interfejs : MonoBehaviour
 						}
 						else
 						{
-							btnComponent.GetComponent<Image>().color = new Color(255f/255f, 255f/255f, 255f/255f, 255f/255f);
+							btnComponent.GetComponent<Image>().color = Color.white;
 							btnComponent.GetComponent<Button>().onClick.AddListener(() => btnItemClicked(btnComponent));
 						}
 
