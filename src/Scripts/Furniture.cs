@@ -350,9 +350,8 @@ public class Furniture : MonoBehaviour {
 		{
 			if(ri.ID == itemID)
 			{
-				RoomItem tempr = ri;
-				tempr.bMove = true;
-				droppedItemsList.Add(tempr);
+				ri.bMove = true;
+				droppedItemsList.Add(ri);
 			}
 		}
 	}
@@ -397,8 +396,6 @@ public class Furniture : MonoBehaviour {
 			if(furnitureList.Count < maxElemNo)
 			{
 				MenuItemData mtd =  MenuItems.mitd[key]; 
-				string atlasPath = "MenuItems/"+mtd.Atlas;
-				string name = mtd.Name;
 				
 				GameObject itemObj = (GameObject)Resources.Load("prefabs/"+mtd.Name);
 				if( itemObj != null )
